@@ -29,60 +29,82 @@ namespace AppManageWork
             cnn.Open();
         }
 
-        public static void clsDirection(string Parametr)
+        public static void clsDirection(string Parametr, params SqlParameter[] Values)
         {
             Conect_Open();
-            Command.CommandText = Parametr;
-            Command.ExecuteNonQuery();
-            Conect_Close();
-        }
-        public static void clsSql(string Parametr, string Table, string Mode, string Condation)
-        {
-            Conect_Open();
-            switch (Mode.ToLower())
-            {
-                case "insert":
-                    Command.CommandText = "Insert Into " + Table + " Values( " + Parametr + " )"; 
-                    Command.ExecuteNonQuery();
-                    break;
-                case "update":
-                    Command.CommandText = "Update " + Table + " Set " + Parametr + " Where " + Condation;
-                    Command.ExecuteNonQuery();
-                    break;
-                case "delete":
-                    Command.CommandText = "Delete From " + Table + " Where " + Condation;
-                    Command.ExecuteNonQuery();
-                    break;
-                case "other":
-                    Command.CommandText = Parametr;
-                    Command.ExecuteNonQuery();
-                    break;
-            }
-            Conect_Close();
-        }
-        public static string clsReader(string Parametr, string Table, string Condation)
-        {
-            string tempMemo;
-            Conect_Open();
-            Command.CommandText = "Select " + Parametr + " From " + Table + " Where " + Condation;
-            SqlDataReader myReader = Command.ExecuteReader();
             try
             {
-                myReader.Read();
-                tempMemo = myReader[0].ToString();
+                Command.Parameters.AddRange(Values);
+                Command.CommandText = Parametr;
+                Command.ExecuteNonQuery();
             }
-            catch
+            finally
             {
-                tempMemo = "nothing";
+                Conect_Close();
             }
-            myReader.Close();
-            Conect_Close();
-            return tempMemo;
         }
-        public static string clsInstruction(string Parametr, string Table, string Condation)
+        public static void clsSql(string Parametr, string Table, string Mode, string Condation, params SqlParameter[] Values)
+        {
+            Conect_Open();
+            try
+            {
+                Command.Parameters.AddRange(Values);
+                switch (Mode.ToLower())
+                {
+                    case "insert":
+                        Command.CommandText = "Insert Into " + Table + " Values( " + Parametr + " )"; 
+                        Command.ExecuteNonQuery();
+                        break;
+                    case "update":
+                        Command.CommandText = "Update " + Table + " Set " + Parametr + " Where " + Condation;
+                        Command.ExecuteNonQuery();
+                        break;
+                    case "delete":
+                        Command.CommandText = "Delete From " + Table + " Where " + Condation;
+                        Command.ExecuteNonQuery();
+                        break;
+                    case "other":
+                        Command.CommandText = Parametr;
+                        Command.ExecuteNonQuery();
+                        break;
+                }
+            }
+            finally
+            {
+                Conect_Close();
+            }
+        }
+        public static string clsReader(string Parametr, string Table, string Condation, params SqlParameter[] Values)
         {
             string tempMemo;
             Conect_Open();
+            try
+            {
+                Command.Parameters.AddRange(Values);
+                Command.CommandText = "Select " + Parametr + " From " + Table + " Where " + Condation;
+                SqlDataReader myReader = Command.ExecuteReader();
+                try
+                {
+                    myReader.Read();
+                    tempMemo = myReader[0].ToString();
+                }
+                catch
+                {
+                    tempMemo = "nothing";
+                }
+                myReader.Close();
+            }
+            finally
+            {
+                Conect_Close();
+            }
+            return tempMemo;
+        }
+        public static string clsInstruction(string Parametr, string Table, string Condation, params SqlParameter[] Values)
+        {
+            string tempMemo;
+            Conect_Open();
+            Command.Parameters.AddRange(Values);
             Command.CommandText = "Select " + Parametr + " From " + Table + " Where " + Condation;
             try
             {

@@ -1,3 +1,4 @@
+using System.Data.SqlClient;
 using Xunit;
 
 namespace AppManageWork.Tests
@@ -18,6 +19,7 @@ namespace AppManageWork.Tests
         [Fact]
         public void ClsDirectionRunsOneStatement()
         {
+            Assert.Throws<SqlException>(() => clsConnect.clsDirection("Delete From noTable"));
             clsConnect.clsDirection("Delete From tblWork Where id = 1");
             Assert.Equal("1", clsConnect.clsInstruction("Count(*)", "tblWork", "1=1"));
         }
@@ -25,6 +27,7 @@ namespace AppManageWork.Tests
         [Fact]
         public void ClsSqlInsertsUpdatesDeletesAndRunsOtherInAnyCase()
         {
+            Assert.Throws<SqlException>(() => clsConnect.clsSql("3", "noTable", "insert", ""));
             clsConnect.clsSql("3, 'c', 20", "tblWork", "Insert", "");
             Assert.Equal("3", clsConnect.clsInstruction("Count(*)", "tblWork", "1=1"));
             clsConnect.clsSql("title = 'd'", "tblWork", "UPDATE", "id = 2");
@@ -33,11 +36,14 @@ namespace AppManageWork.Tests
             Assert.Equal("nothing", clsConnect.clsReader("title", "tblWork", "id = 1"));
             clsConnect.clsSql("Update tblWork Set cost = 7", "", "Other", "");
             Assert.Equal("14", clsConnect.clsInstruction("Sum(cost)", "tblWork", "1=1"));
+            clsConnect.clsSql("title = @title", "tblWork", "update", "id = @id", new SqlParameter("@title", "it's"), new SqlParameter("@id", 2));
+            Assert.Equal("it's", clsConnect.clsReader("title", "tblWork", "id = @id", new SqlParameter("@id", 2)));
         }
 
         [Fact]
         public void ClsReaderGivesTheFirstColumnOfTheFirstRowOrNothing()
         {
+            Assert.Throws<SqlException>(() => clsConnect.clsReader("noColumn", "tblWork", "1=1"));
             Assert.Equal("b", clsConnect.clsReader("title, id", "tblWork", "cost > 1 Order By id Desc"));
             Assert.Equal("nothing", clsConnect.clsReader("title", "tblWork", "id = 9"));
         }

@@ -30,8 +30,9 @@ void Serve(TcpClient client)
             var w = new BinaryWriter(reply);
             if (type == 0x12) // PRELOGIN: VERSION 16.0, ENCRYPTION not supported
                 w.Write(new byte[] { 0, 0, 11, 0, 6, 1, 0, 17, 0, 1, 0xFF, 16, 0, 0, 0, 0, 0, 2 });
-            else if (type == 0x10) // LOGIN7: any login is accepted
+            else if (type == 0x10) // LOGIN7: any login is accepted; ENVCHANGE gives the collation that string parameters are sent in
             {
+                w.Write(new byte[] { 0xE3, 8, 0, 7, 5, 9, 4, 0xD0, 0, 0x34, 0 });
                 w.Write((byte)0xAD);
                 w.Write((ushort)(1 + 4 + 1 + 12 + 4));
                 w.Write((byte)1);
@@ -45,17 +46,30 @@ void Serve(TcpClient client)
                 int skip = BitConverter.ToInt32(body, 0);
                 lock (db) Batch(w, Encoding.Unicode.GetString(body, skip, body.Length - skip));
             }
+            else if (type == 0x03) // RPC to sp_executesql: ALL_HEADERS, the procedure, its flags, then the statement, the declarations and each value
+            {
+                var r = new BinaryReader(new MemoryStream(body));
+                r.ReadBytes(r.ReadInt32() - 4);
+                int procedure = r.ReadUInt16();
+                r.ReadBytes(procedure == 0xFFFF ? 4 : procedure * 2 + 2);
+                var values = new List<(string, object)>();
+                while (r.BaseStream.Position < body.Length)
+                    values.Add((Encoding.Unicode.GetString(r.ReadBytes(r.ReadByte() * 2)), Value(r)));
+                lock (db) Batch(w, (string)values[0].Item2, values.Skip(2));
+            }
             Send(stream, reply.ToArray());
         }
     }
     catch (Exception) { } // the client went away
 }
 
-void Batch(BinaryWriter w, string sql)
+void Batch(BinaryWriter w, string sql, IEnumerable<(string, object)> values = null)
 {
     try
     {
         using var command = new SqliteCommand(sql, db);
+        foreach (var (name, value) in values ?? [])
+            command.Parameters.AddWithValue(name, value);
         using var r = command.ExecuteReader();
         do
         {
@@ -101,6 +115,21 @@ void Batch(BinaryWriter w, string sql)
         w.Write(1);
         Done(w, 2, 0);
     }
+}
+
+// One RPC parameter value: NVARCHAR (what a string becomes) or INTN (what an integer becomes).
+static object Value(BinaryReader r)
+{
+    r.ReadByte(); // status flags
+    if (r.ReadByte() == 0xE7)
+    {
+        r.ReadBytes(7); // the longest length and the collation
+        int length = r.ReadUInt16();
+        return length == 0xFFFF ? DBNull.Value : Encoding.Unicode.GetString(r.ReadBytes(length));
+    }
+    r.ReadByte();
+    var data = r.ReadBytes(r.ReadByte());
+    return data.Length switch { 0 => DBNull.Value, 1 => data[0], 2 => BitConverter.ToInt16(data), 4 => BitConverter.ToInt32(data), _ => BitConverter.ToInt64(data) };
 }
 
 static void Name(BinaryWriter w, string text)
