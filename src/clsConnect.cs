@@ -21,20 +21,20 @@ namespace AppManageWork
            cnnPb = new SqlConnection(cnnStr);
             cnn = new SqlConnection(cnnStr);
         }
-        private static void Conect_Open()//bazaga ulanish usuli
+        private static void Conect_Open(SqlParameter[] Values)//bazaga ulanish usuli
         {
            
             Command = new SqlCommand();
             Command.Connection = cnn;
+            Command.Parameters.AddRange(Values);
             cnn.Open();
         }
 
         public static void clsDirection(string Parametr, params SqlParameter[] Values)
         {
-            Conect_Open();
+            Conect_Open(Values);
             try
             {
-                Command.Parameters.AddRange(Values);
                 Command.CommandText = Parametr;
                 Command.ExecuteNonQuery();
             }
@@ -45,10 +45,9 @@ namespace AppManageWork
         }
         public static void clsSql(string Parametr, string Table, string Mode, string Condation, params SqlParameter[] Values)
         {
-            Conect_Open();
+            Conect_Open(Values);
             try
             {
-                Command.Parameters.AddRange(Values);
                 switch (Mode.ToLower())
                 {
                     case "insert":
@@ -77,10 +76,9 @@ namespace AppManageWork
         public static string clsReader(string Parametr, string Table, string Condation, params SqlParameter[] Values)
         {
             string tempMemo;
-            Conect_Open();
+            Conect_Open(Values);
             try
             {
-                Command.Parameters.AddRange(Values);
                 Command.CommandText = "Select " + Parametr + " From " + Table + " Where " + Condation;
                 SqlDataReader myReader = Command.ExecuteReader();
                 try
@@ -103,8 +101,7 @@ namespace AppManageWork
         public static string clsInstruction(string Parametr, string Table, string Condation, params SqlParameter[] Values)
         {
             string tempMemo;
-            Conect_Open();
-            Command.Parameters.AddRange(Values);
+            Conect_Open(Values);
             Command.CommandText = "Select " + Parametr + " From " + Table + " Where " + Condation;
             try
             {
