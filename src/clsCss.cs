@@ -21,7 +21,6 @@ namespace AppManageWork
         public static void SetDate()
         {
             System.Globalization.PersianCalendar pc = new System.Globalization.PersianCalendar();
-            string strDate;
             string stMonth=pc.GetMonth(DateTime.Now).ToString();
             string stDay=pc.GetDayOfMonth(DateTime.Now).ToString();
             // Pads single-digit values to two digits, so month 3 becomes "03" and the result keeps
@@ -31,8 +30,7 @@ namespace AppManageWork
             if(Convert.ToInt16(stDay)<=9)
                 stDay="0"+stDay;
 
-            strDate = pc.GetYear(DateTime.Now) + "/" + stMonth + "/" + stDay;
-            dateSystem = strDate;
+            dateSystem = pc.GetYear(DateTime.Now) + "/" + stMonth + "/" + stDay;
 
         }
 
